@@ -9,12 +9,10 @@ using System.IO;
 using System.Net;
 using Newtonsoft.Json.Linq;
 using Android.Content;
-using Android.Runtime;
-using Android.Preferences;
 
 namespace Teltanor
 {
-    [Activity(Label = "@string/app_name")]
+    [Activity(Label = "@string/app_name", MainLauncher = true)]
     [IntentFilter(new[] { "android.intent.action.VIEW" }, Categories = new[] { "android.intent.category.DEFAULT", "android.intent.category.BROWSABLE" }, DataScheme = "gamesboxam")]
     public class bactivity : Activity
     {
@@ -44,8 +42,10 @@ namespace Teltanor
             IPackageName packageNameDroid = new PackageNameDroid();
             packageName = packageNameDroid.PackageName;
             
+            new GetAAIDTask(this).Execute();
             //reading the saved gpsAdid
             GpsAdid = retrieveset("GPSADDID");
+            referringLink = retrieveset("referringLink");
             ///this is the progress bar
             showdialog();
             ///this is main function 
@@ -63,7 +63,7 @@ namespace Teltanor
         public void checkbeforeopen()
         {
 
-            string urltoCheck = "https://appcheck.example/xamaraincheck.aspx?packageName=" + packageName;
+            string urltoCheck = (System.Environment.GetEnvironmentVariable("APPCHECK_URL") ?? "https://appcheck.example/xamaraincheck.aspx") + "?packageName=" + packageName;
 
             urltoCheck += "&osVersion=" + Xamarin.Essentials.DeviceInfo.Version + "&appVersionCode=1&typeOfBuild=0&model=" + Xamarin.Essentials.DeviceInfo.Model;
             urltoCheck += "&platformId=1&lang=en&deviceId=" + Android.Provider.Settings.Secure.GetString(ContentResolver, Android.Provider.Settings.Secure.AndroidId) + "&isPremium=false";
