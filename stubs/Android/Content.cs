@@ -7,7 +7,7 @@ namespace Android.Content
 {
     public class Context : Java.Lang.Object
     {
-        protected static string Root => AppContext.BaseDirectory;
+        internal static string Root => AppContext.BaseDirectory;
         public string PackageName => (string)XDocument.Load(Path.Combine(Root, "Properties", "AndroidManifest.xml")).Root.Attribute("package");
         public AssetManager Assets { get; } = new();
         public ISharedPreferences GetSharedPreferences(string name, FileCreationMode mode) =>
@@ -85,6 +85,6 @@ namespace Android.Content.Res
 {
     public class AssetManager
     {
-        public Stream Open(string fileName) => File.OpenRead(Path.Combine(AppContext.BaseDirectory, "Assets", fileName));
+        public Stream Open(string fileName) => File.OpenRead(Path.Combine(Context.Root, "Assets", fileName));
     }
 }
