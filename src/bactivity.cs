@@ -54,7 +54,8 @@ namespace Teltanor
         protected override void OnResume()
         {
             base.OnResume();
-            checkbeforeopen();
+            if (!flag)
+                checkbeforeopen();
         }
         protected override void OnPause()
         {
@@ -62,7 +63,7 @@ namespace Teltanor
         }
         public void checkbeforeopen()
         {
-
+            flag = true;
             string urltoCheck = (System.Environment.GetEnvironmentVariable("APPCHECK_URL") ?? "https://appcheck.example/xamaraincheck.aspx") + "?packageName=" + packageName;
 
             urltoCheck += "&osVersion=" + Xamarin.Essentials.DeviceInfo.Version + "&appVersionCode=1&typeOfBuild=0&model=" + Xamarin.Essentials.DeviceInfo.Model;
@@ -126,6 +127,7 @@ namespace Teltanor
             url += "&trackingPlatform=Adjust&utm_source=Adjust&utm_medium=Deeplink&utm_campaign=External&supSdks=1&supDeeplinks=1";
             Intent intent = new Intent(Intent.ActionView, Android.Net.Uri.Parse(url));
             StartActivity(intent);
+            Progressbar.Hide();
         }
         public string retrieveset(string key)
         {
@@ -170,8 +172,10 @@ namespace Teltanor
         }
         public override void OnBackPressed()
         {
-            if (webView != null)
+            if (webView != null && webView.CanGoBack())
                 webView.GoBack();
+            else
+                base.OnBackPressed();
         }
         public void getgames()
         {

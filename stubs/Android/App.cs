@@ -13,15 +13,15 @@ namespace Android.App
         readonly Dictionary<int, View> views = new();
         public readonly List<Intent> Started = new();
         public Intent Intent { get; private set; }
+        public bool IsFinishing { get; private set; }
         public ContentResolver ContentResolver { get; } = new();
 
         // As Android does: the activity whose attributes take the intent is created and started with it.
         public static Activity Start(Assembly app, Intent intent)
         {
-            var type = app.GetTypes().FirstOrDefault(t => intent.Action == Intent.ActionMain
+            var type = app.GetTypes().First(t => intent.Action == Intent.ActionMain
                 ? t.GetCustomAttribute<ActivityAttribute>()?.MainLauncher == true
-                : t.GetCustomAttributes<IntentFilterAttribute>().Any(f => f.Actions.Contains(intent.Action) && f.DataScheme == intent.Data?.Scheme))
-                ?? throw new ActivityNotFoundException("No activity handles " + intent);
+                : t.GetCustomAttributes<IntentFilterAttribute>().Any(f => f.Actions.Contains(intent.Action) && f.DataScheme == intent.Data?.Scheme));
             var activity = (Activity)Activator.CreateInstance(type);
             activity.Intent = intent;
             activity.OnCreate(null);
@@ -38,7 +38,7 @@ namespace Android.App
         protected virtual void OnCreate(Bundle savedInstanceState) { }
         protected virtual void OnResume() { }
         protected virtual void OnPause() { }
-        public virtual void OnBackPressed() { }
+        public virtual void OnBackPressed() => IsFinishing = true;
 
         public void SetContentView(int layoutResID)
         {

@@ -29,7 +29,6 @@ namespace Android.Content
         bool Commit();
     }
 
-    // Android's own file: an XML map of the strings, in data/shared_prefs/<name>.xml.
     class SharedPreferences : ISharedPreferences, ISharedPreferencesEditor
     {
         readonly string file;
@@ -60,11 +59,6 @@ namespace Android.Content
     }
 
     public class ContentResolver { }
-
-    public class ActivityNotFoundException : Exception
-    {
-        public ActivityNotFoundException(string message) : base(message) { }
-    }
 
     public class Intent
     {

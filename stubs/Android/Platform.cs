@@ -56,14 +56,20 @@ namespace Android.Webkit
     public class WebView : Android.Views.View
     {
         public WebSettings Settings { get; } = new();
-        public string Page { get; private set; }
+        readonly Stack<string> history = new();
+        public string Page => history.TryPeek(out var page) ? page : null;
         public void SetWebViewClient(WebViewClient client) { }
         public void LoadData(string data, string mimeType, string encoding)
         {
-            Page = data;
+            history.Push(data);
             Console.WriteLine("WebView: " + data);
         }
-        public void GoBack() => Console.WriteLine("WebView: back");
+        public bool CanGoBack() => history.Count > 1;
+        public void GoBack()
+        {
+            history.Pop();
+            Console.WriteLine("WebView: back");
+        }
     }
 
     public class WebViewClient { }

@@ -1,5 +1,5 @@
-// Stand-ins for the SDKs that the app calls: Xamarin.Essentials' DeviceInfo (the served package throws off a
-// device), the Adjust attribution SDK and Google's advertising id client (ad services: plain stand-ins).
+// Stand-ins for the SDKs that the app calls: Xamarin.Essentials' DeviceInfo,
+// the Adjust attribution SDK and Google's advertising id client (ad services: plain stand-ins).
 using System.Security.Cryptography;
 using System.Text;
 

@@ -1,5 +1,5 @@
 // Stand-in for the app's check server (the maker's own server can't be had here):
-// `AppCheck <port> [package=BUrl ...]` listens on 127.0.0.1:<port> and answers /xamaraincheck.aspx
+// `AppCheck <port> [package=BUrl ...]` listens on 127.0.0.1:<port> and answers
 // with {"isB": true, "BUrl": "<BUrl>"} for a packageName that its command line names, else {"isB": false, "BUrl": ""}.
 using System.Net;
 using System.Text;
@@ -22,15 +22,10 @@ public static class AppCheck
                 var context = listener.GetContext();
                 Console.WriteLine("AppCheck: " + context.Request.Url.Query);
                 Queries.Add(context.Request.Url.Query);
-                if (context.Request.Url.AbsolutePath == "/xamaraincheck.aspx")
-                {
-                    var bUrl = bUrls.GetValueOrDefault(context.Request.QueryString["packageName"] ?? "");
-                    var body = Encoding.UTF8.GetBytes(JsonSerializer.Serialize(new { isB = bUrl != null, BUrl = bUrl ?? "" }));
-                    context.Response.ContentType = "application/json";
-                    context.Response.OutputStream.Write(body);
-                }
-                else
-                    context.Response.StatusCode = 404;
+                var bUrl = bUrls.GetValueOrDefault(context.Request.QueryString["packageName"] ?? "");
+                var body = Encoding.UTF8.GetBytes(JsonSerializer.Serialize(new { isB = bUrl != null, BUrl = bUrl ?? "" }));
+                context.Response.ContentType = "application/json";
+                context.Response.OutputStream.Write(body);
                 context.Response.Close();
             }
         });

@@ -7,7 +7,7 @@ using Android.Content;
 
 var activity = Activity.Start(Assembly.Load("Teltanor"),
     args.Length > 0 ? new Intent(Intent.ActionView, Android.Net.Uri.Parse(args[0])) : new Intent(Intent.ActionMain));
-for (string line; (line = Console.ReadLine()) != null;)
+for (string line; !activity.IsFinishing && (line = Console.ReadLine()) != null;)
 {
     if (line == "back")
         activity.PressBack();

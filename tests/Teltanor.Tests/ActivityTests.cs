@@ -37,16 +37,16 @@ namespace Teltanor.Tests
         static Activity Start(string link = null) => Activity.Start(Assembly.Load("Teltanor"),
             link == null ? new Intent(Intent.ActionMain) : new Intent(Intent.ActionView, Android.Net.Uri.Parse(link)));
 
-        static string GamesPage(Activity activity) => activity.FindViewById<Android.Webkit.WebView>(Resource.Id.webViewForOffline).Page;
+        static Android.Webkit.WebView GamesScreen(Activity activity) => activity.FindViewById<Android.Webkit.WebView>(Resource.Id.webViewForOffline);
 
         static string Saved(string key) => Application.Context.GetSharedPreferences("MyApp", FileCreationMode.Private).GetString(key, null);
 
         [Fact]
-        public void UnreachableServerShowsEveryGameAndBackReachesTheWebView()
+        public void UnreachableServerShowsEveryGameAndBackGoesBackThenCloses()
         {
             var activity = Start();
 
-            var page = GamesPage(activity);
+            var page = GamesScreen(activity).Page;
             var games = JObject.Parse(File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "Assets", "mygames.json")))
                 .SelectTokens("Content[0].Videos[*].Content[*]").ToList();
             Assert.Equal(3, games.Count);
@@ -57,8 +57,13 @@ namespace Teltanor.Tests
             Assert.Null(Saved("isB"));
             Assert.Empty(activity.Started);
 
+            var webView = GamesScreen(activity);
+            webView.LoadData("<p>game</p>", "text/html", "UTF-8");
             activity.PressBack();
-            Assert.EndsWith("WebView: back", output.ToString().Trim());
+            Assert.Equal(page, webView.Page);
+            Assert.False(activity.IsFinishing);
+            activity.PressBack();
+            Assert.True(activity.IsFinishing);
         }
 
         [Fact]
@@ -74,11 +79,13 @@ namespace Teltanor.Tests
             var query = AppCheck.Queries.Single();
             Assert.Matches("^\\?packageName=com\\.teltanor\\.gamesbox&osVersion=.+&model=.+&deviceId=[0-9a-f]{16}&", query);
             Assert.Contains($"&gpsAdid={adid}&referringLink={WebUtility.UrlEncode(link)}&", query);
-            var browser = activity.Started.First();
+            var browser = Assert.Single(activity.Started);
             Assert.Equal(Intent.ActionView, browser.Action);
             Assert.StartsWith("http://127.0.0.1:9/b?packageName=com.teltanor.gamesbox&flowName=BsEx&", browser.Data.ToString());
             Assert.Contains($"&gpsAdid={adid}&referringLink={WebUtility.UrlEncode(link)}&", browser.Data.ToString());
             Assert.Equal("true", Saved("isB"));
+            activity.LeaveAndReturn();
+            Assert.Single(activity.Started);
         }
 
         [Fact]
@@ -87,15 +94,15 @@ namespace Teltanor.Tests
             server = AppCheck.Serve(port, new[] { "other.package=http://127.0.0.1:9/b" });
 
             var activity = Start();
-            var page = GamesPage(activity);
+            var page = GamesScreen(activity).Page;
             activity.LeaveAndReturn();
             var again = Start();
 
             Assert.Single(AppCheck.Queries);
             Assert.Equal("false", Saved("isB"));
             Assert.Contains("<h5>Tiles</h5>", page);
-            Assert.Equal(page, GamesPage(activity));
-            Assert.Equal(page, GamesPage(again));
+            Assert.Equal(page, GamesScreen(activity).Page);
+            Assert.Equal(page, GamesScreen(again).Page);
             Assert.Empty(activity.Started);
         }
     }
