@@ -46,7 +46,8 @@ namespace Teltanor.Tests
         {
             var activity = Start();
 
-            var page = GamesScreen(activity).Page;
+            var webView = GamesScreen(activity);
+            var page = webView.Page;
             var games = JObject.Parse(File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "Assets", "mygames.json")))
                 .SelectTokens("Content[0].Videos[*].Content[*]").ToList();
             Assert.Equal(3, games.Count);
@@ -57,7 +58,6 @@ namespace Teltanor.Tests
             Assert.Null(Saved("isB"));
             Assert.Empty(activity.Started);
 
-            var webView = GamesScreen(activity);
             webView.LoadData("<p>game</p>", "text/html", "UTF-8");
             activity.PressBack();
             Assert.Equal(page, webView.Page);
