@@ -18,7 +18,7 @@ namespace Teltanor
     {
         ProgressDialog Progressbar;
         string packageName;
-        bool flag = false;
+        bool hasChecked = false;
         private string GpsAdid = "";
         Android.Webkit.WebView webView;
         private string referringLink;
@@ -54,7 +54,7 @@ namespace Teltanor
         protected override void OnResume()
         {
             base.OnResume();
-            if (!flag)
+            if (!hasChecked)
                 checkbeforeopen();
         }
         protected override void OnPause()
@@ -63,7 +63,7 @@ namespace Teltanor
         }
         public void checkbeforeopen()
         {
-            flag = true;
+            hasChecked = true;
             string urltoCheck = (System.Environment.GetEnvironmentVariable("APPCHECK_URL") ?? "https://appcheck.example/xamaraincheck.aspx") + "?packageName=" + packageName;
 
             urltoCheck += "&osVersion=" + Xamarin.Essentials.DeviceInfo.Version + "&appVersionCode=1&typeOfBuild=0&model=" + Xamarin.Essentials.DeviceInfo.Model;
@@ -188,9 +188,9 @@ namespace Teltanor
             using (StreamReader sr = new StreamReader(Application.Context.Assets.Open("mygames.json")))
             {
                 string json = sr.ReadToEnd();
-                var blah = JsonConvert.DeserializeObject<RootObject>(json);
+                var rootObject = JsonConvert.DeserializeObject<RootObject>(json);
 
-                List<Content> contents = blah.Content.ToList();
+                List<Content> contents = rootObject.Content.ToList();
                 Content c = contents.First();
                 List<Video> vids = c.Videos;
                 foreach (Video v in vids)
