@@ -82,7 +82,7 @@ namespace Teltanor
                     var webRequest = (HttpWebRequest)HttpWebRequest.Create(urltoCheck);
                     webRequest.AutomaticDecompression = DecompressionMethods.GZip;
 
-                    using (var httpResponse = (HttpWebResponse)webRequest.GetResponse())
+                    using (var httpResponse = webRequest.GetResponse())
                     using (var stream = httpResponse.GetResponseStream())
                     using (var streamReader = new StreamReader(stream))
                     {
@@ -190,15 +190,11 @@ namespace Teltanor
                 string json = sr.ReadToEnd();
                 var rootObject = JsonConvert.DeserializeObject<RootObject>(json);
 
-                List<Content> contents = rootObject.Content.ToList();
-                Content c = contents.First();
-                List<Video> vids = c.Videos;
-                foreach (Video v in vids)
+                Content c = rootObject.Content.First();
+                foreach (Video v in c.Videos)
                 {
-                    List<Content2> cc = v.Content;
-                    foreach (Content2 co in cc)
+                    foreach (Content2 co in v.Content)
                     {
-                        string icon = co.Thumbnail;
                         final += " <a style='width:300px;border:none;' href='" + co.Content + "' ><img style='width:250px' src='" + co.Thumbnail_Large + "' /></a>" +
                             "<h5>" + co.Title + "</h5>"; 
                     }
@@ -254,10 +250,10 @@ namespace Teltanor
 
                     if(adId.ToString() != "")
                     {
-                        this.bactivity.GpsAdid = adId.ToString();
-                        this.bactivity.saveset("GPSADDID", adId.ToString());
+                        this.bactivity.GpsAdid = adId;
+                        this.bactivity.saveset("GPSADDID", adId);
                     }
-                    return adId.ToString();
+                    return adId;
                 }
                 catch
                 {
